@@ -1,0 +1,2 @@
+// Stand-in for the DOTween package: levelloader names its namespace and calls nothing of it.
+namespace DG.Tweening { }
