@@ -12,7 +12,7 @@ public static class Program
     static readonly string[] buttons = { "ok", "onpause", "onresume", "next", "playagain", "Home" };
     static readonly string[] hidden = { "pausepanel", "counttext", "loooading", "instrct" };
     static readonly FieldInfo[] objectFields = typeof(levelloader).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-        .Where(f => f.FieldType == typeof(GameObject)).ToArray();
+        .Where(f => f.FieldType == typeof(GameObject) && f.Name != "gari").ToArray();
     public static levelloader loader;
 
     public static void Main(string[] args)
@@ -55,7 +55,8 @@ public static class Program
         SceneManager.sceneLoaded += scene => loader = scene.name == "GamePlay" ? BuildGamePlay() : null;
     }
 
-    // The GamePlay scene's objects, with levelloader's fields set as the scene holds them.
+    // The GamePlay scene's objects, with levelloader's fields set as the scene holds them; gari is
+    // one of the cars.
     public static levelloader BuildGamePlay()
     {
         var script = new GameObject("levelloader").AddComponent<levelloader>();
