@@ -126,6 +126,7 @@ public class levelloader : MonoBehaviour
         // entered. For example, finishing index 2 moves to 3 and saves UnlockLevel 4.
         GamesConstant.currentlevel++;
         instrct.SetActive(false);
+        int unlocked = PlayerPrefs.GetInt("UnlockLevel");
         switch (GamesConstant.currentlevel)
         {
             case 0:
@@ -271,6 +272,11 @@ public class levelloader : MonoBehaviour
             // Past index 21 nothing is saved, but the scene still reloads after the wait.
             default:
                 break;
+        }
+        // A replayed early level keeps the higher level already unlocked.
+        if (PlayerPrefs.GetInt("UnlockLevel") < unlocked)
+        {
+            PlayerPrefs.SetInt("UnlockLevel", unlocked);
         }
 
         StartCoroutine("levelwait");

@@ -115,6 +115,9 @@ public class LevelLoaderTests
         Assert.Equal(0, PlayerPrefs.GetInt("UnlockLevel"));
         Engine.Play(5);
         Assert.Equal(new[] { "level 0" }, Shown(Program.loader.levels));
+
+        Begin(0, 0, _ => PlayerPrefs.SetInt("UnlockLevel", 9)).next();
+        Assert.Equal(9, PlayerPrefs.GetInt("UnlockLevel"));
     }
 
     [Fact]
