@@ -35,7 +35,7 @@ public class levelloader : MonoBehaviour
         // stores 1.
         if (PlayerPrefs.GetInt("tutorialcheck") == 0)
         {
-            StartCoroutine("instctioms");
+            StartCoroutine("instructions");
         }
         
         // Time scale survives scene loads, so a scene left from the pause panel would start at 0.
@@ -346,7 +346,7 @@ public class levelloader : MonoBehaviour
         MB.enabled = true;
         gearing.SetActive(true);
     }
-        IEnumerator instctioms()
+        IEnumerator instructions()
     {
         instrct.SetActive(true);
         yield return new WaitForSeconds(4);
