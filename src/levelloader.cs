@@ -289,7 +289,7 @@ public class levelloader : MonoBehaviour
         AdsScript.RemoveCenterBanner();
         // Reloads this same scene by build index. Start then reads the raised level index, and
         // wraps it to 0 once it reaches totalcapturelevel.
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
     public void onpause()
     {
