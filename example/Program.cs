@@ -66,8 +66,8 @@ public static class Program
             shown.SetActive(!hidden.Contains(field.Name));
             field.SetValue(script, shown);
         }
-        script.levels = Enumerable.Range(0, 22).Select(i => new GameObject($"level {i}")).ToArray();
-        script.CarPostion = Enumerable.Range(0, 22).Select(i =>
+        script.levels = Enumerable.Range(0, GamesConstant.totalcapturelevel).Select(i => new GameObject($"level {i}")).ToArray();
+        script.CarPostion = Enumerable.Range(0, GamesConstant.totalcapturelevel).Select(i =>
         {
             var point = new GameObject($"start {i}");
             point.transform.position = new Vector3(100 * i, 0, 10 * i);
